@@ -175,9 +175,9 @@ public static class Scene
         game.resetButton = New("ResetButton", false);
         game.gameWorld = New("GameWorld", false);
 
-        game.distanceContainer = New("DistanceContainer");
-        game.collectedItemContainer = New("CollectedItemContainer");
-        game.checkpointContainer = New("CheckpointContainer");
+        game.distanceContainer = New("DistanceContainer", false);
+        game.collectedItemContainer = New("CollectedItemContainer", false);
+        game.checkpointContainer = New("CheckpointContainer", false);
         game.checkpoints = new[] { New("Checkpoint 0", false), New("Checkpoint 1", false), New("Checkpoint 2", false) };
         game.checkpoints[0].transform.position = new Vector3(0, 0, 50);
         game.checkpoints[1].transform.position = new Vector3(50, 20, 50);
