@@ -8,6 +8,8 @@ using EVP;
 
 public static class Scene
 {
+    const float FrameSeconds = 0.1f;
+
     public static void Main(string[] args)
     {
         Load(args.Length > 0 ? Enum.Parse<GameType>(args[0]) : GameType.LimitedFuel,
@@ -33,7 +35,7 @@ public static class Scene
     {
         Engine.LoadScene(() => Build(gameType, spaceType, isOneCarController));
         // The first frame runs before the player can press anything.
-        Engine.Frame(0.1f);
+        Engine.Frame(FrameSeconds);
     }
 
     public static string Run(string command)
@@ -73,9 +75,9 @@ public static class Scene
                 }
                 else if (words[0] == "wait")
                 {
-                    for (int frame = (int)Math.Round(Number(words[1]) * 10); frame > 0; frame--)
+                    for (int frame = (int)Math.Round(Number(words[1]) / FrameSeconds); frame > 0; frame--)
                     {
-                        Engine.Frame(0.1f);
+                        Engine.Frame(FrameSeconds);
                     }
                 }
                 else
