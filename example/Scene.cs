@@ -48,6 +48,7 @@ public static class Scene
             case "left": TrainSelect.Instance.SwitchLeft(); break;
             case "right": TrainSelect.Instance.SwitchRight(); break;
             case "load": TrainSelect.Instance.Load(); break;
+            case "select": TrainSelect.Instance.ShowSelect(); break;
             case "reset": game.ResetCar(); break;
             case "camera": game.ChengeCameraState(); break;
             case "boost on": game.SetBoostTrue(); break;

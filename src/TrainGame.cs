@@ -86,6 +86,7 @@ public class TrainGame : MonoBehaviour
     [Header("Countdown")]
     public bool isCountdown;
     public float timerCountdown;
+    private float countdownStartTime;
 
     public UI2DSprite countdownSprite;
     public TweenScale countdownScale;
@@ -108,6 +109,7 @@ public class TrainGame : MonoBehaviour
         Instance = this;
 
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
+        countdownStartTime = timerCountdown;
         // Time stays frozen until Open sets the scale back to 1, so nothing moves behind the
         // selection screen.
         Time.timeScale = 0;
@@ -293,6 +295,7 @@ public class TrainGame : MonoBehaviour
         else if (gameType == GameType.LimitedFuel)
         {
             currentDistance = 0;
+            fuelValue = 1;
 
             distanceContainer.SetActive(true);
             collectedItemContainer.SetActive(false);
@@ -302,6 +305,8 @@ public class TrainGame : MonoBehaviour
         else if (gameType == GameType.Checkpoints)
         {
             nextCheckpointIndex = 0;
+            coutCheckPoints = 0;
+            timeInSeconds = 0;
 
             if (checkpoints.Length > 0)
             {
@@ -320,6 +325,10 @@ public class TrainGame : MonoBehaviour
         {
             // With no countdown, zero lets Update start mode logic on the first frame.
             timerCountdown = 0;
+        }
+        else
+        {
+            timerCountdown = countdownStartTime;
         }
     }
 

@@ -122,6 +122,10 @@ public class JobTests
         Run("speed 100", "wait 4");
         AssertGameOver();
         Assert.Equal((int)Game.currentDistance, Coins);
+
+        // A new session from the end screen starts with a full tank.
+        Run("select", "load", "wait 4.5");
+        Assert.True(Game.isStart);
     }
 
     [Fact]
@@ -170,10 +174,10 @@ public class JobTests
     [InlineData(GameType.Checkpoints, "wait 7,checkpoint 0,checkpoint 1,checkpoint 2", "wait 5,checkpoint 0,checkpoint 1,checkpoint 2", 1)]
     public void GameOverKeepsTheBestRecordOfTwoSessions(GameType gameType, string first, string second, int record)
     {
+        Scene.Load(gameType, SpaceType.space3D, true);
         foreach (string session in new[] { first, second })
         {
-            Scene.Load(gameType, SpaceType.space3D, true);
-            Run(("load," + session).Split(','));
+            Run(("select,load," + session).Split(','));
             AssertGameOver();
         }
 
