@@ -268,7 +268,7 @@ public class TrainGame : MonoBehaviour
         if (gameType == GameType.CollectedItem)
         {
             // Each item is worth 100 points, so 7 items give a score of 700.
-            BestScore.Instance.UpdateCurrentScore(countPickUpItems, (int)(countPickUpItems * 100));
+            BestScore.Instance.UpdateCurrentScore(countPickUpItems, countPickUpItems * 100);
         }
         else if (gameType == GameType.LimitedFuel)
         {
